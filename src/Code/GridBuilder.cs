@@ -67,10 +67,10 @@ public class GridBuilder : MonoBehaviour
             tilePos = spawnPos;
             // Apply offset to the new row on the X axis, where for subsequent use of 'Rows' index the tiles will have
             // the Z axis progressively moved
-            tilePos.x+=(tHeight-tWidth*Mathf.Tan(60))*rows;
+            tilePos.x+=(tHeight-tWidth*Mathf.Tan(60))*(rows+1);
             // There are always 6 vertexes on a hexagonal tile, to create a gridlike pattern, every other row must be
             // moved along the Z axis with WIDTH of the tile / 2 as an offset, as every other edge turns right on a hexagonal tile
-            if(rows%2==1)
+            if((rows+1)%2==1)
                 tilePos.z+=tWidth/2;
 
             
