@@ -155,7 +155,7 @@ public class MoveTo : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(!forcedUp)
+        if(!forcedUp && botMoving)
         {
       Vector3 fin =  Vector3.MoveTowards(transform.position,targetTrans,1*Time.deltaTime);
       fin.y = transform.position.y;
