@@ -13,6 +13,8 @@ public static class Host
 
     public static void Clear() => touching.Clear();
 
+    public static T[] All<T>() => Object.FindObjectsOfType<T>();
+
     public static void Run(float seconds) => Engine.Run(seconds, Contacts);
 
     // Runs frame by frame until done() holds, for at most the given time; tells whether it came.
@@ -49,12 +51,12 @@ public static class Host
 
     static void Contacts()
     {
-        var tiles = Object.FindObjectsOfType<Tileblock>();
-        foreach (var body in Object.FindObjectsOfType<Rigidbody>().Where(b => !b.isKinematic)) Support(body, tiles);
-        var enemies = Object.FindObjectsOfType<MoveTo>().Where(e => e.GetComponent<Collider>() != null).ToArray();
-        var stompers = Object.FindObjectsOfType<SideStomper>();
-        var walls = Object.FindObjectsOfType<Collider>().Where(c => c.gameObject.CompareTag("BrakeWall")).ToArray();
-        foreach (var wave in Object.FindObjectsOfType<WaveRippler>())
+        var tiles = All<Tileblock>();
+        foreach (var body in All<Rigidbody>().Where(b => !b.isKinematic)) Support(body, tiles);
+        var enemies = All<MoveTo>().Where(e => e.GetComponent<Collider>() != null).ToArray();
+        var stompers = All<SideStomper>();
+        var walls = All<Collider>().Where(c => c.gameObject.CompareTag("BrakeWall")).ToArray();
+        foreach (var wave in All<WaveRippler>())
             foreach (var tile in tiles) Touch(wave, tile, 0.5f + wave.transform.localScale.x / 2, true);
         foreach (var enemy in enemies)
         {

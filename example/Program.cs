@@ -1,11 +1,10 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Object = UnityEngine.Object;
+using static Host;
 
 // Plays a short session of the game with typed keys and clicks, printing what happens.
 static void Say(string what) => Console.WriteLine($"[{Time.time:F2} s] {what}");
-static T[] All<T>() => Object.FindObjectsOfType<T>();
 static string Tiles() => $"tiles raised: {All<Tileblock>().Count(Host.Raised)}, red: "
     + All<Tileblock>().Count(t => t.GetComponent<Renderer>().materials[1].GetColor("_EmissionColor") == Color.red);
 static GameObject TileAt(Vector3 p) => All<Tileblock>().OrderBy(t => (t.transform.position - p).magnitude).First().gameObject;

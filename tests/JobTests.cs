@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
+using static Host;
 
 // The engine is static: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,7 +11,6 @@ using Object = UnityEngine.Object;
 // One test a job of shared/jobs.md, through the example's scenes and the host's frames, input and contacts.
 public class JobTests
 {
-    internal static T[] All<T>() => Object.FindObjectsOfType<T>();
     static bool Red(Tileblock t) => t.GetComponent<Renderer>().materials[1].GetColor("_EmissionColor") == Color.red;
     internal static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{expected} != {actual}");
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Host;
 using static JobTests;
 
 // The rules and branches that the jobs rest on.
