@@ -125,9 +125,7 @@ public class MoveTo : MonoBehaviour
             t.gameObject.AddComponent<Rigidbody>();
             t.GetComponent<Rigidbody>().mass = 0.3f;
 
-            Vector3 ranDir = savedVelocity;
-
-            t.GetComponent<Rigidbody>().AddForce(ranDir*0.7f,ForceMode.Impulse);
+            t.GetComponent<Rigidbody>().AddForce(savedVelocity*0.7f,ForceMode.Impulse);
 
         }
 
