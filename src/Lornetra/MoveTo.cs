@@ -136,8 +136,6 @@ public class MoveTo : MonoBehaviour
 
     void AddParticExpl()
     {
-        Vector3 particPos = transform.position;
-        particPos.y+=particPos.y/5f;
         Instantiate(partikli,transform.position,Quaternion.identity);
 
     }
